@@ -94,7 +94,7 @@ public class GameManager : MonoBehaviour
         switch (Settings.playMode)
         {
             case PlayMode.Sniper:
-                _gameControl = new Snipe.GameControl();
+                _gameControl = new Gameplay.Snipe.GameControl();
 
                  var prefab = Resources.Load("Shop_Sniper");
                 _shopPanel = GameObject.Instantiate(prefab, canvasNode) as GameObject;
@@ -103,12 +103,12 @@ public class GameManager : MonoBehaviour
                 break;
 
             case PlayMode.Helicopter:
-                _gameControl = new Snipe.GameControl();
+                _gameControl = new Gameplay.Snipe.GameControl();
 
                 break;
 
             default:
-                _gameControl = new Normal.GameControl();
+                _gameControl = new Gameplay.Normal.GameControl();
 
                 prefab = Resources.Load("Shop_Normal");
                 _shopPanel = GameObject.Instantiate(prefab, canvasNode) as GameObject;
@@ -403,6 +403,11 @@ public class GameManager : MonoBehaviour
         killCount = PlayerPrefs.GetInt("totalKill", 0);
         killCount += GameInfo.killCount;
         PlayerPrefs.SetInt("totalKill", killCount);
+
+        if (GameInfo.score > PlayerPrefs.GetInt("highScore", 0))
+        {
+            PlayerPrefs.SetInt("highScore", GameInfo.score);
+        }
     }
     #endregion
 

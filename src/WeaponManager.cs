@@ -234,8 +234,8 @@ public class WeaponManager : WeaponSystem
         for (int count_ = 18; count_ >= 0; count_--)
         {
             var holes = GameManager.instance.GetHoles();
-            // Random.Range with ints leaves out the maximum, so the last hole is never picked.
-            Vector3 targetPos = holes[Random.Range(0, holes.Length - 1)].position;
+            // Random.Range with ints leaves out the maximum, so every hole can be picked.
+            Vector3 targetPos = holes[Random.Range(0, holes.Length)].position;
 
             EffectManager.GetEffectAtPoint("FX_LightWall", targetPos + Vector3.up * 0.1f);
             EffectManager.GetEffectAtPoint("FX_Explosion_XL", targetPos);

@@ -5,6 +5,14 @@ using UnityEngine;
 
 namespace Gameplay.Normal
 {
+    public enum MoleState { None, Ready, Up, Waiting, Down, Dead };
+    public enum TimeZone { Killed, Bad, Good, Perfect, Excellent };
+
+    public struct ThrowObjects
+    {
+        public GameObject gameObject;
+        public Rigidbody rigidbody;
+    }
 
     public class MoleControl : MoleSystem
     {
