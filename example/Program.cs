@@ -32,6 +32,7 @@ public static class Session
 {
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static List<(FieldInfo field, object value)> statics;
+    static bool fresh; // a scene was loaded and hasn't had a frame yet
 
     /// <summary>A fresh start, as launching the app: engine reset, the game's static state as at
     /// load, scenes and assets registered, the prologue loaded.</summary>
@@ -49,7 +50,11 @@ public static class Session
         Host.LoadFirstScene("Scene_Prologue");
     }
 
-    static void OnSceneLoaded(string name) => Console.WriteLine("-- " + name);
+    static void OnSceneLoaded(string name)
+    {
+        fresh = true;
+        Console.WriteLine("-- " + name);
+    }
 
     static List<(FieldInfo, object)> GameStatics()
     {
@@ -72,6 +77,8 @@ public static class Session
         if (hash >= 0) line = line.Substring(0, hash);
         var a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (a.Length == 0) return;
+        // As in Unity, input and the screen reach a new scene only after its first frame (Starts).
+        if (fresh && a[0] != "wait") Frames(1);
         try
         {
             switch (a[0])
@@ -113,7 +120,11 @@ public static class Session
     /// <summary>Runs n frames, stopping when the game quits.</summary>
     static void Frames(int n)
     {
-        for (int i = 0; i < n && !Host.quitRequested; i++) Host.Step();
+        for (int i = 0; i < n && !Host.quitRequested; i++)
+        {
+            fresh = false;
+            Host.Step();
+        }
     }
 
     static void Mouse(float x, float y, int frames)

@@ -74,3 +74,8 @@ public abstract class GameTest
         EventSystem.SendEvent(new EventData { eventName = mole.name, data = weapon, dataAlt = dataAlt });
     }
 }
+
+public static class Look
+{
+    public static int Stars(string prefix) => Enumerable.Range(1, 5).Count(i => Host.Find(prefix + "Star" + i) != null);
+}
