@@ -189,12 +189,16 @@ public static class Session
             if (mole != null && Camera.main != null)
             {
                 var p = Camera.main.WorldToScreenPoint(mole.transform.position + Vector3.up);
-                Console.WriteLine($"mole {go.name} type={mole.moleType} hat={(mole.isHat ? "true" : "false")} at {Math.Round(p.x)} {Math.Round(p.y)}");
+                Console.WriteLine($"mole {go.name} type={mole.moleType} hat={B(mole.isHat)} at {Math.Round(p.x)} {Math.Round(p.y)}");
             }
         }
         if (AdMobTest.bannerAd != null)
             Console.WriteLine(AdMobTest.bannerAd.isShown ? "banner: shown at " + AdMobTest.bannerAd.position : "banner: hidden");
+        if (Host.Find("Social") != null)
+            Console.WriteLine($"sign-in: loggedIn={B(SocialManager.loggedIn)} hasCompleted={B(SocialManager.hasCompleted)}");
     }
+
+    static string B(bool b) => b ? "true" : "false";
 
     /// <summary>Active stars among a button's children, or -1 when it has none.</summary>
     static int Stars(Transform t)

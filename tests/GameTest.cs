@@ -1,5 +1,7 @@
 // Every test starts the game as the host does (Session.Start: a fresh engine, PlayerPrefs and
 // static state, the prologue loaded) and plays it through the host's typed commands.
+using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -50,18 +52,27 @@ public abstract class GameTest
         .Select(o => o.GetComponent<MoleBehaviour>())
         .Where(m => m != null && m.gameObject.activeInHierarchy).ToArray();
 
-    /// <summary>Runs frames until a mole stands at the top of its hole (the perfect zone opens).</summary>
-    protected static MoleBehaviour WaitForMoleAtTop(MoleType type = MoleType.None)
+    /// <summary>Runs frames until a live mole makes the move asked (its height last frame and now).</summary>
+    protected static MoleBehaviour NextMole(Func<float, float, bool> move, MoleType type = MoleType.None)
     {
+        var last = new Dictionary<MoleBehaviour, float>();
         for (int i = 0; i < 3000; i++)
         {
-            var mole = Moles().FirstOrDefault(m => m.position.y == 0.5f && m.moleType != MoleType.Dead
-                && (type == MoleType.None || m.moleType == type));
-            if (mole != null) return mole;
+            foreach (var mole in Moles())
+            {
+                if (mole.moleType != MoleType.Dead && (type == MoleType.None || mole.moleType == type)
+                    && last.TryGetValue(mole, out float y) && move(y, mole.position.y))
+                    return mole;
+            }
+            last = Moles().ToDictionary(m => m, m => m.position.y);
             Run("wait 0.03");
         }
-        throw new Xunit.Sdk.XunitException("no mole came up");
+        throw new Xunit.Sdk.XunitException("no mole moved so");
     }
+
+    /// <summary>A mole that has just come to the top of its hole (the perfect zone opens).</summary>
+    protected static MoleBehaviour WaitForMoleAtTop(MoleType type = MoleType.None) =>
+        NextMole((before, now) => before < 0.5f && now == 0.5f, type);
 
     protected static void Tap(MoleBehaviour mole)
     {
