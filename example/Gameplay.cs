@@ -15,10 +15,10 @@ static partial class Scenes
         // Made before the UI so that its Start (which sets the round up) runs first.
         var game = Go("Game").AddComponent<GameManager>();
 
-        // Above the table looking at its centre; the joint carries the tilt. Sniper mode moves the
-        // joint 400 units out and looks through a narrow scope.
+        // Above the table looking at its centre; the joint carries the tilt. Sniper mode (the
+        // scene's variant) stands at eye height, moved out to its distance, behind a narrow scope.
         var joint = Go("CameraJoint");
-        joint.transform.position = new Vector3(0, 13, -11);
+        joint.transform.position = new Vector3(0, sniper ? 2 : 13, -11);
         joint.transform.LookAt(Vector3.zero);
         var rig = joint.AddComponent<CameraControl>();
         var cameraObject = Go("MainCamera", joint.transform);

@@ -33,6 +33,7 @@ public static class Session
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     static List<(FieldInfo field, object value)> statics;
     static bool fresh; // a scene was loaded and hasn't had a frame yet
+    static readonly string[] Settling = { "key", "click", "press", "drag", "release", "slide", "tap", "hold", "send", "show", "prefs" };
 
     /// <summary>A fresh start, as launching the app: engine reset, the game's static state as at
     /// load, scenes and assets registered, the prologue loaded.</summary>
@@ -78,7 +79,7 @@ public static class Session
         var a = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
         if (a.Length == 0) return;
         // As in Unity, input and the screen reach a new scene only after its first frame (Starts).
-        if (fresh && a[0] != "wait") Frames(1);
+        if (fresh && Array.IndexOf(Settling, a[0]) >= 0) Frames(1);
         try
         {
             switch (a[0])

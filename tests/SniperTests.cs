@@ -73,6 +73,9 @@ public class SniperTests : GameTest
         var joint = Find("CameraJoint").transform.position;
         Assert.Equal(250f, new Vector2(joint.x, joint.z).magnitude, 2);
         Assert.True(joint.x < -249f);
+        Run("click ShopOk", "click Touch", "wait 0.2");
+        Assert.Equal("4.0", TextOf("WindSpeed"));
+        Assert.True(Vector3.Distance(new Vector3(4, 0, 0), WindControl.direction) < 0.001f);
     }
 
     [Fact]
