@@ -153,7 +153,8 @@ public static class Session
                     .FirstOrDefault(x => x.Name == a[2] && x.GetParameters().Length == (a.Length > 3 ? 1 : 0));
                 if (m == null) continue;
                 var args = a.Length > 3 ? new[] { Convert.ChangeType(a[3], m.GetParameters()[0].ParameterType, Inv) } : null;
-                m.Invoke(c, args);
+                try { m.Invoke(c, args); }
+                catch (TargetInvocationException e) { Console.WriteLine(e.InnerException); }
                 return;
             }
             Console.WriteLine(a[1] + " has no method " + a[2]);
@@ -190,7 +191,7 @@ public static class Session
             if (mole != null && Camera.main != null)
             {
                 var p = Camera.main.WorldToScreenPoint(mole.transform.position + Vector3.up);
-                Console.WriteLine($"mole {go.name} type={mole.moleType} hat={B(mole.isHat)} at {Math.Round(p.x)} {Math.Round(p.y)}");
+                Console.WriteLine($"mole {go.name} type={mole.moleType} hat={B(mole.isHat)} at {(int)Math.Round(p.x)} {(int)Math.Round(p.y)}");
             }
         }
         if (AdMobTest.bannerAd != null)

@@ -190,6 +190,7 @@ public class GameManager : MonoBehaviour
         GameInfo.feverTime = 0.0f;
         GameInfo.isFever = false;
         GameInfo.isGameover = false;
+        GameInfo.isPlaying = false;
         GameInfo.score = 0;
         // Sandbox play takes its life count from SandboxSettings; otherwise every round starts
         // with 5.
@@ -343,6 +344,11 @@ public class GameManager : MonoBehaviour
         }
         else
         {
+            if (GameInfo.score > PlayerPrefs.GetInt("highScore", 0))
+            {
+                PlayerPrefs.SetInt("highScore", GameInfo.score);
+            }
+
             if (GameInfo.lives > 0)
             {
                 // Save the performance 
@@ -403,11 +409,6 @@ public class GameManager : MonoBehaviour
         killCount = PlayerPrefs.GetInt("totalKill", 0);
         killCount += GameInfo.killCount;
         PlayerPrefs.SetInt("totalKill", killCount);
-
-        if (GameInfo.score > PlayerPrefs.GetInt("highScore", 0))
-        {
-            PlayerPrefs.SetInt("highScore", GameInfo.score);
-        }
     }
     #endregion
 

@@ -19,14 +19,13 @@ public class ObjectivePanel : MonoBehaviour
   {
     SandboxSettings.isTrail = Settings.isSandbox;
     _trailToggle.SetActive( Settings.isSandbox );
+    // Loaded here, not in Start: the panel is awake in normal rounds too, and OnDestroy saves it.
+    bestHit = PlayerPrefs.GetFloat("recordRange", 0);
   }
 
   private void Start()
   {
     TextUpdate();
-    // The first text update runs before the record loads; LateUpdate redraws it from the next
-    // frame.
-    bestHit = PlayerPrefs.GetFloat("recordRange", 0);
   }
 
   private void LateUpdate()

@@ -182,7 +182,7 @@ public class WeaponManager : WeaponSystem
     {
         // The ammo added grows with the slot index; slot 3 gets 6 bullets, and slot 0 gets 0.
         _weaponDatas[index].bullets += index * 2;
-        DisplayManager.instance.bulletText.text = "Bullets: " + _weaponDatas[0].bullets.ToString();
+        DisplayManager.instance.bulletText.text = "Bullets: " + _weaponDatas[index].bullets.ToString();
     }
 
     public void AddBullet(int index)

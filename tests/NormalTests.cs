@@ -88,6 +88,7 @@ public class NormalTests : GameTest
         Run("click AdGold", "click BuyShotgun", "click BuyShotgunAmmo", "click BuyValcan", "click BuyArtillery");
         Assert.Equal(1000 + 1000000 - 10000 - 2000 - 20000 - 30000, GameManager.instance.gold);
         Assert.Equal("x24", TextOf("ShotgunCount"));
+        Assert.Equal("Bullets: 24", TextOf("Bullets"));
         Assert.Equal("x60", TextOf("ValcanCount"));
         Assert.Equal("Artil 1", TextOf("ArtilleryText"));
 
@@ -156,8 +157,10 @@ public class NormalTests : GameTest
         Assert.Equal("Scene_Gameplay", Host.sceneName);
         Assert.NotNull(Find("ShopOk"));
 
-        Run("key Escape");
+        Run("click ShopOk", "wait 2", "key Escape");
         Assert.Equal("Scene_Table_Normal", Host.sceneName);
+        Run("click Level1", "click Easy", "wait 2");
+        Assert.Equal(0f, GameInfo.feverTime);
     }
 
     [Fact]
@@ -187,11 +190,13 @@ public class NormalTests : GameTest
     [Fact]
     public void GameoverOkShowsAnAdAndGoesToTheModesTable()
     {
+        PlayerPrefs.SetFloat("recordRange", 100f);
         ToNormalShop();
         Run("click ShopOk", "wait 40");
         int shows = AdMobTest.interstitialAd.showCount;
         Run("click GameoverOk", "wait 0.5");
         Assert.Equal(shows + 1, AdMobTest.interstitialAd.showCount);
         Assert.Equal("Scene_Table_Normal", Host.sceneName);
+        Assert.Equal(100f, PlayerPrefs.GetFloat("recordRange"));
     }
 }

@@ -172,5 +172,6 @@ public class SniperTests : GameTest
         Assert.Equal("Scene_Table_Sniper", Host.sceneName);
         Assert.Equal(ObjectivePanel.bestHit, PlayerPrefs.GetFloat("recordRange"));
         Assert.True(PlayerPrefs.GetFloat("recordRange") > 390f);
+        Assert.False(PlayerPrefs.HasKey("highScore"));
     }
 }
