@@ -76,6 +76,12 @@ public class SniperTests : GameTest
         Run("click ShopOk", "click Touch", "wait 0.2");
         Assert.Equal("4.0", TextOf("WindSpeed"));
         Assert.True(Vector3.Distance(new Vector3(4, 0, 0), WindControl.direction) < 0.001f);
+
+        Assert.True(SandboxSettings.isTrail);
+        Run("click Trail", "click Fire");
+        Assert.False(SandboxSettings.isTrail);
+        var bullet = Host.SceneObjects().Select(o => o.GetComponent<BulletControl>()).Single(b => b != null && b.gameObject.activeSelf);
+        Assert.False(bullet.GetComponent<TrailRenderer>().enabled);
     }
 
     [Fact]
@@ -112,6 +118,16 @@ public class SniperTests : GameTest
         float speed = WindControl.direction.magnitude;
         Assert.InRange(speed, 0f, 2f);
         Assert.Equal(speed.ToString("0.0"), TextOf("WindSpeed"));
+
+        float Sway() => joint.localEulerAngles.x > 180 ? joint.localEulerAngles.x - 360 : joint.localEulerAngles.x;
+        float before = Sway();
+        Run("wait 0.3");
+        float free = Mathf.Abs(Sway() - before);
+        before = Sway();
+        Run("press Joypad 200 200", "wait 0.3");
+        Assert.True(Mathf.Abs(Sway() - before) * 3 < free);
+        Assert.InRange(Sway(), -0.3f, 0.3f);
+        Run("release Joypad");
 
         var camera = Find("MainCamera").transform;
         Run("press Joypad 200 160", "wait 1");
