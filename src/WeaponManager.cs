@@ -271,6 +271,7 @@ public class WeaponManager : WeaponSystem
 
         // One charge is used only after the whole barrage ends.
         _artilCount--;
+        _artilText.text = "Artil " + _artilCount.ToString();
         if (_artilCount > 0)
         {
             _artilButton.interactable = true;

@@ -131,11 +131,13 @@ public class NormalTests : GameTest
         Assert.True(WeaponManager.instance.GetBulletCount(3) < 60);
 
         int kills = GameInfo.killCount;
+        Assert.Equal("Artil 1", TextOf("ArtilleryText"));
         Run("click Artillery");
         Assert.False(Interactable("Artillery"));
         Run("wait 25");
         Assert.True(GameInfo.killCount > kills);
         Assert.Equal(0, WeaponManager.instance.GetBulletCount(4));
+        Assert.Equal("Artil 0", TextOf("ArtilleryText"));
     }
 
     [Fact]
