@@ -142,11 +142,9 @@ public static class AdMobTest
     public static void ShowFullsize()
     {
         interstitialAd.Show();
-        // Starts the next load right after showing, so a later ShowFullsize has an ad ready; this
-        // request has no G rating extra.
-        AdRequest request = new AdRequest.Builder()
-                    .Build();
-        interstitialAd.LoadAd(request);
+        // Starts the next load right after showing, so a later ShowFullsize has an ad ready; a
+        // shown interstitial can't load again, so a new one is created with the same request.
+        CreateFullsize();
     }
 
     #endregion

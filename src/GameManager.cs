@@ -66,9 +66,9 @@ public class GameManager : MonoBehaviour
 
     private void OnApplicationFocus(bool focus)
     {
-        if(focus)
+        if(!focus)
         {
-            // Also saved when the app regains focus, since a mobile app can be killed in the
+            // Also saved when the app loses focus, since a mobile app can be killed in the
             // background without OnDestroy running.
             PlayerPrefs.SetInt("gold", gold);
         }

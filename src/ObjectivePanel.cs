@@ -63,7 +63,7 @@ public class ObjectivePanel : MonoBehaviour
 
     sb.Append( "\nAlive" );
     // A record of 1234.56 shows as "1,234.6m".
-    sb.AppendFormat("\n\nRecord:\n{0:#,###.#}m", bestHit);
+    sb.AppendFormat("\n\nRecord:\n{0:#,##0.#}m", bestHit);
 
     _objectivePanel.text = sb.ToString();
   }

@@ -20,10 +20,11 @@ public class ScopeControl : MonoBehaviour
   private float horizontalAngle;
 
   /// <summary>
-  /// Every enable resets the muzzle to the default aim.
+  /// Every enable resets the muzzle to the default aim, and forgets routines a disable stopped.
   /// </summary>
   private void OnEnable()
   {
+    verticalUpRoutine = verticalDownRoutine = horizonLeftRoutine = horizonRightRoutine = null;
     verticalAngle = verticalDefault;
     horizontalAngle = 0;
     _muzzleNode.localEulerAngles = new Vector3( verticalAngle, horizontalAngle, 0 );

@@ -180,6 +180,13 @@ public class WeaponManager : WeaponSystem
 
     public void AddBullets(int index)
     {
+        // Index 4 is the artillery, whose ammo is one charge, as GetBulletCount reads it.
+        if (index >= 4)
+        {
+            SetWeaponEnable(index);
+            return;
+        }
+
         // The ammo added grows with the slot index; slot 3 gets 6 bullets, and slot 0 gets 0.
         _weaponDatas[index].bullets += index * 2;
         DisplayManager.instance.bulletText.text = "Bullets: " + _weaponDatas[index].bullets.ToString();

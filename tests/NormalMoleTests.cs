@@ -120,16 +120,29 @@ public class NormalMoleTests : GameTest
         Whack(doctor, "Hammer");
         Assert.Equal(lives + 1, GameInfo.lives);
 
-        var radio = WaitForMoleAtTop();
-        radio.SetType(MoleType.Radio);
-        Whack(radio, "Hammer");
-        Assert.Equal(1, new[] { "Weapon_Hammer", "Weapon_Shotgun", "Weapon_Valcan" }.Count(Interactable));
+        int Artillery() => WeaponManager.instance.GetBulletCount(4);
+        void Special(MoleType type)
+        {
+            var mole = WaitForMoleAtTop();
+            mole.SetType(type);
+            Whack(mole, "Hammer");
+        }
 
-        var funk = WaitForMoleAtTop();
-        funk.SetType(MoleType.Funk);
-        int ammo = WeaponManager.instance.GetBulletCount(2) + WeaponManager.instance.GetBulletCount(3);
-        Whack(funk, "Hammer");
-        Assert.Contains(WeaponManager.instance.GetBulletCount(2) + WeaponManager.instance.GetBulletCount(3) - ammo, new[] { 4, 6 });
+        // A radio gives one weapon or an artillery charge; within 20 the artillery comes.
+        Special(MoleType.Radio);
+        Assert.Equal(1, new[] { "Weapon_Hammer", "Weapon_Shotgun", "Weapon_Valcan" }.Count(Interactable) + Artillery());
+        for (int i = 0; i < 20 && Artillery() == 0; i++) Special(MoleType.Radio);
+        Assert.Equal(1, Artillery());
+        Assert.True(Interactable("Artillery"));
+
+        // A funk gives shotgun or valcan ammo, or an artillery charge.
+        for (int i = 0; i < 20 && Artillery() == 1; i++)
+        {
+            int ammo = WeaponManager.instance.GetBulletCount(2) + WeaponManager.instance.GetBulletCount(3);
+            Special(MoleType.Funk);
+            Assert.Contains(WeaponManager.instance.GetBulletCount(2) + WeaponManager.instance.GetBulletCount(3) - ammo, new[] { 0, 4, 6 });
+        }
+        Assert.Equal("Artil 2", TextOf("ArtilleryText"));
     }
 
     [Fact]

@@ -91,6 +91,8 @@ public class NormalTests : GameTest
         Assert.Equal("Bullets: 24", TextOf("Bullets"));
         Assert.Equal("x60", TextOf("ValcanCount"));
         Assert.Equal("Artil 1", TextOf("ArtilleryText"));
+        Run("send Game OnApplicationFocus false");
+        Assert.Equal(GameManager.instance.gold, PlayerPrefs.GetInt("gold"));
 
         Run("click ShopOk");
         Assert.Null(Find("ShopOk"));
@@ -195,9 +197,12 @@ public class NormalTests : GameTest
         PlayerPrefs.SetFloat("recordRange", 100f);
         ToNormalShop();
         Run("click ShopOk", "wait 40");
-        int shows = AdMobTest.interstitialAd.showCount;
+        var interstitial = AdMobTest.interstitialAd;
+        int shows = interstitial.showCount;
         Run("click GameoverOk", "wait 0.5");
-        Assert.Equal(shows + 1, AdMobTest.interstitialAd.showCount);
+        Assert.Equal(shows + 1, interstitial.showCount);
+        Assert.True(AdMobTest.interstitialAd.isLoaded);
+        Assert.Equal("G", AdMobTest.interstitialAd.request.extras["max_ad_content_rating"]);
         Assert.Equal("Scene_Table_Normal", Host.sceneName);
         Assert.Equal(100f, PlayerPrefs.GetFloat("recordRange"));
     }

@@ -138,6 +138,13 @@ public class SniperTests : GameTest
 
         Run("press ScopeUp", "wait 0.03", "release ScopeUp");
         Assert.Equal("1.5", TextOf("ScopeVertical"));
+        // Disabled while held, the scope aims again once enabled.
+        var scope = Find("Scope");
+        Run("press ScopeUp");
+        scope.SetActive(false);
+        scope.SetActive(true);
+        Run("release ScopeUp", "press ScopeUp", "wait 0.03", "release ScopeUp");
+        Assert.Equal("1.5", TextOf("ScopeVertical"));
         Run("press ScopeRight", "wait 1", "release ScopeRight");
         Assert.True(float.Parse(TextOf("ScopeHorizontal")) > 1f);
         Assert.NotNull(Find("ScopeHorizontalArrow"));
@@ -173,6 +180,9 @@ public class SniperTests : GameTest
     {
         ToSniperShop();
         Run("click ShopOk", "click Touch", "wait 8");
+        // Moles respawn from the pool, each keeping its one throw body.
+        var objects = Host.SceneObjects();
+        Assert.Equal(objects.Count(o => o.GetComponent<MoleBehaviour>() != null), objects.Count(o => o.name.StartsWith("Knife")));
         var mole = Moles().First(m => m.position.y >= -0.5f);
         for (int i = 0; i < 4; i++) Run("click Fire");
         Find("Muzzle").transform.LookAt(mole.position + Vector3.up * 0.5f);

@@ -104,13 +104,16 @@ namespace GoogleMobileAds.Api
             this.unitId = unitId;
         }
 
+        // An interstitial is used once: after it is shown it loads nothing more, and a new one
+        // must be created.
         public void LoadAd(AdRequest request)
         {
+            if (showCount > 0)
+                return;
             this.request = request;
             isLoaded = true;
         }
 
-        // A loaded ad is shown once, then must be loaded again.
         public void Show()
         {
             if (!isLoaded)

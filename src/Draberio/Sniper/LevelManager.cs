@@ -74,7 +74,7 @@ namespace Draberio.Sniper
 
             float range = PlayerPrefs.GetFloat("recordRange", 0);
             // For example, 1234.5 is shown as "1,234.5m".
-            _recordText.text = string.Format("{0:#,###.#}m", range);
+            _recordText.text = string.Format("{0:#,##0.#}m", range);
         }
 
         void ButtonUpdate()

@@ -295,7 +295,7 @@ namespace Gameplay.Normal
                     DisplayManager.instance.ShowInfoPop("+Life", position);
                     break;
                 case MoleType.Radio:
-                    var weaponType = UnityEngine.Random.Range(1, 4);
+                    var weaponType = UnityEngine.Random.Range(1, 5);
                     WeaponManager.instance.SetWeaponEnable(weaponType);
                     switch (weaponType)
                     {
@@ -314,7 +314,7 @@ namespace Gameplay.Normal
                     }
                     break;
                 case MoleType.Funk:
-                    var ammoType = UnityEngine.Random.Range(2, 4);
+                    var ammoType = UnityEngine.Random.Range(2, 5);
                     WeaponManager.instance.AddBullets(ammoType);
                     switch (ammoType)
                     {

@@ -142,9 +142,10 @@ namespace Gameplay.Snipe
             pos.y = startPosition.y;
             position = pos;
             localRoation = new Vector3(-15, 0, 0);
-            // Each mole creates its own throw body from the first prefab and keeps it hidden until
-            // a sniper hit.
-            throwObject = GameObject.Instantiate(moleBehaviour.thorowPrefabs[0]);
+            // Each mole creates its own throw body from the first prefab once, and hides it at
+            // each start until a sniper hit.
+            if (throwObject == null)
+                throwObject = GameObject.Instantiate(moleBehaviour.thorowPrefabs[0]);
             throwRigidbody = throwObject.GetComponent<Rigidbody>();
             throwObject.SetActive(false);
             ChangeState(MoleState.Start);
