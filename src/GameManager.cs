@@ -130,7 +130,7 @@ public class GameManager : MonoBehaviour
         // Spawn routines grow with level times difficulty; for example level 8 at difficulty 3
         // gives 0.25*8*3 = 6, so 5 + 6 = 11 routines.
         var param = 0.25f * Settings.currentLevel * Settings.difficult;
-        var routineCount = 5 + Mathf.FloorToInt(param);                              // 출현주기 계산.
+        var routineCount = Settings.startHole + Mathf.FloorToInt(param);                              // 출현주기 계산.
 
         _clearPanel.SetActive(false);
         _gameoverPanel.SetActive(false);

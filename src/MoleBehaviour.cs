@@ -207,9 +207,9 @@ public class MoleBehaviour : MonoBehaviour
     var addPercentage = 1f + percentager;
     var sub_percentage = 1f - percentager;
 
-    spawnSpeed = 12 * addPercentage;
-    readyTime = 1.2f * sub_percentage;
-    waitingTime = 4.0f * sub_percentage;
+    spawnSpeed = Settings.spawnSpeed * addPercentage;
+    readyTime = Settings.readyTime * sub_percentage;
+    waitingTime = Settings.waitingTime * sub_percentage;
 
     // The timings are set before Start so the control reads this run's values.
     moleControl.Start();

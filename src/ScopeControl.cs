@@ -26,7 +26,7 @@ public class ScopeControl : MonoBehaviour
   {
     verticalUpRoutine = verticalDownRoutine = horizonLeftRoutine = horizonRightRoutine = null;
     verticalAngle = verticalDefault;
-    horizontalAngle = 0;
+    horizontalAngle = horizontalDefault;
     _muzzleNode.localEulerAngles = new Vector3( verticalAngle, horizontalAngle, 0 );
 
     VerticalAngleUpdate();

@@ -60,7 +60,7 @@ namespace Draberio.Normal
             const int COUNT = 20;
 
             levelInfos = new LevelInfo[COUNT];
-            for (int i = 0; i < 20; i++)
+            for (int i = 0; i < COUNT; i++)
             {
                 string label = "Normal_Level" + i;
                 // Record format is "open|close,easy,normal,hard,hell,cleared". By default hard and
