@@ -61,7 +61,7 @@ public class WindControl : MonoBehaviour
     if(Settings.isSandbox)
       speed = SandboxSettings.windSpeed;
     else
-      speed = Random.Range( (float)Settings.difficult, (Settings.difficult + 1 ) * 2f );
+      speed = Random.Range( Settings.difficult, (Settings.difficult + 1 ) * 2f );
     
     direction = rotDirection.normalized * speed;
 

@@ -91,9 +91,8 @@ namespace Draberio.Sniper{
             Settings.isSandbox = false;
             // Objectives cycle 1, 2, 3 by level: index 0 needs 1 kill, index 4 needs 2.
             Settings.objective = Settings.currentLevel % 3 + 1;
-            // The division is done in integers before the cast: indexes 0 to 2 give 0, 3 to 6 give
-            // 1, 7 gives 2.
-            Settings.difficult = Mathf.FloorToInt((float)((index+1)/4));
+            // The division is done in integers: indexes 0 to 2 give 0, 3 to 6 give 1, 7 gives 2.
+            Settings.difficult = Mathf.FloorToInt((index+1)/4);
             
             SceneManager.LoadScene("Scene_Gameplay");
         }

@@ -29,7 +29,7 @@ namespace Draberio.Sniper
         {
             _sandboxSliders[0].value = SandboxSettings.playerDistance;
             _sandboxSliders[1].value = SandboxSettings.playerDirection;
-            _sandboxSliders[2].value = (float)SandboxSettings.lives;
+            _sandboxSliders[2].value = SandboxSettings.lives;
             _sandboxSliders[3].value = SandboxSettings.windSpeed;
             _sandboxSliders[4].value = SandboxSettings.windDirection;
         }

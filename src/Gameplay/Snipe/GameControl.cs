@@ -48,7 +48,7 @@ namespace Gameplay.Snipe
         {
             // With difficult 2 and currentLevel 3, the extra is 2 + 2 × 4 × 0.125 = 3, so 1
             // routine becomes 4. Each call adds again.
-            float offset = (float)2 + (float)Settings.difficult * (Settings.currentLevel + 1) * 0.125f;
+            float offset = 2f + Settings.difficult * (Settings.currentLevel + 1) * 0.125f;
             routineCount += Mathf.FloorToInt(offset);
             currentCount = routineCount;
 
