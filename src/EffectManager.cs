@@ -95,8 +95,6 @@ public class EffectManager : EffectSystem
     /// <param name="position"></param>
     public static EffectSystem GetEffectAtPoint(string fxName, Vector3 position)
     {
-        string parName = fxName;
-
         // An unknown name returns null rather than throwing.
         if (EffectSystem._effectDict.ContainsKey(fxName))
         {
@@ -112,10 +110,10 @@ public class EffectManager : EffectSystem
             {
                 // When the pool for a name is empty a fresh effect is built, so the pool grows
                 // under load instead of failing.
-                int index = instance._indexDict[parName];
+                int index = instance._indexDict[fxName];
                 GameObject fx = instance._effectPrefabs[index];
 
-                var created = instance.CreateEffect(parName, fx);
+                var created = instance.CreateEffect(fxName, fx);
                 created.position = position;
                 created.activation = true;
                 return created;

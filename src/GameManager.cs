@@ -312,10 +312,9 @@ public class GameManager : MonoBehaviour
                 // of bullets alone leads to the game-over panel.
                 if (GameInfo.lives > 0 && GameInfo.killCount >= Settings.objective)
                 {
-                    var remainMiss = GameInfo.lives;
                     string prefsKey = "Sniper_Level" + Settings.currentLevel.ToString();
                     // Sniper progress is stored as "unlocked,cleared,livesLeft".
-                    string prefsValue = "true,true," + remainMiss.ToString();
+                    string prefsValue = "true,true," + GameInfo.lives.ToString();
                     PlayerPrefs.SetString(prefsKey, prefsValue);
 
                     int nextLevel = Settings.currentLevel + 1;

@@ -32,8 +32,7 @@ public class HoleBank
 			for (int indexY = -3; indexY <= 3; indexY++)
 			{
 				// HoleをNewして
-				var hole_ = GameObject.Instantiate(holePrefab);
-				var hole = hole_.GetComponent<HoleBehaviour>();
+				var hole = GameObject.Instantiate(holePrefab).GetComponent<HoleBehaviour>();
 				{
 					// ポジションと親の設定
 					hole.SetPosition(indexX, indexY);

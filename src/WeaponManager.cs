@@ -73,7 +73,7 @@ public class WeaponManager : WeaponSystem
                     break;
                 default:
                     _weaponDatas[i].enable = false;
-                    _weaponDatas[i].button.interactable = false; ;
+                    _weaponDatas[i].button.interactable = false;
                     break;
 
             }

@@ -52,7 +52,6 @@ namespace Draberio.Normal
 
                 string label = "Normal_Level" + 0;
                 string value = "open,0,0,-1,-1,0";
-                string info = PlayerPrefs.GetString(label, value);
 
                 PlayerPrefs.SetString(label, value);
             }

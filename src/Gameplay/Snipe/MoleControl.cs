@@ -36,7 +36,6 @@ namespace Gameplay.Snipe
             }
             _isHit = true;
             string weaponType = (string)eventData.data;
-            bool isHat = moleBehaviour.isHat;
             if (moleBehaviour.currentExplode != null)
             {
                 moleBehaviour.currentExplode.isHat = this.isHat;
