@@ -150,8 +150,8 @@ public class DisplayManager : MonoBehaviour
 		_timerSlider.value = Mathf.Clamp01(progress);
 
 		// タイマーのテキスト描画
-		int timerFloor = Mathf.CeilToInt(GameInfo.remainTime);
-		_timerText.text = $"{timerFloor}";
+		int timerCeil = Mathf.CeilToInt(GameInfo.remainTime);
+		_timerText.text = $"{timerCeil}";
 	}
 
 	/// <summary>

@@ -66,16 +66,16 @@ namespace Draberio.Normal
                 // hell are -1, which DifficultButton treats as locked.
                 string value = "close,0,0,-1,-1,0";
                 string info = PlayerPrefs.GetString(label, value);
-                string[] characters = info.Split(',');
+                string[] values = info.Split(',');
 
                 LevelInfo levelInfo = new LevelInfo();
                 levelInfo.index = i;
-                levelInfo.isOpen = (characters[0].Equals("open") ? true : false);
-                levelInfo.easy = int.Parse(characters[1]);
-                levelInfo.normal = int.Parse(characters[2]);
-                levelInfo.hard = int.Parse(characters[3]);
-                levelInfo.hell = int.Parse(characters[4]);
-                levelInfo.cleared = int.Parse(characters[5]);
+                levelInfo.isOpen = (values[0].Equals("open") ? true : false);
+                levelInfo.easy = int.Parse(values[1]);
+                levelInfo.normal = int.Parse(values[2]);
+                levelInfo.hard = int.Parse(values[3]);
+                levelInfo.hell = int.Parse(values[4]);
+                levelInfo.cleared = int.Parse(values[5]);
 
                 levelInfos[i] = levelInfo;
             }

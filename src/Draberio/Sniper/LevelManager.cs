@@ -55,11 +55,11 @@ namespace Draberio.Sniper
                 // A record is "opened,cleared,clearedDifficult", e.g. "true,false,2". A missing
                 // key reads as locked, not cleared, difficulty 0.
                 string info = PlayerPrefs.GetString("Sniper_Level" + i, "false,false,0");
-                string[] characters = info.Split(',');
+                string[] values = info.Split(',');
                 levelInfos[i].index = i;
-                levelInfos[i].opened = characters[0].Equals("true");
-                levelInfos[i].cleared = characters[1].Equals("true");
-                levelInfos[i].clearedDifficult = int.Parse(characters[2]);
+                levelInfos[i].opened = values[0].Equals("true");
+                levelInfos[i].cleared = values[1].Equals("true");
+                levelInfos[i].clearedDifficult = int.Parse(values[2]);
 
                 print(info);
             }

@@ -23,8 +23,8 @@ namespace Draberio.Sniper
             // Index 6 is the seventh level. Only the first field ("opened") of the record is read
             // here.
             string info = PlayerPrefs.GetString("Sniper_Level" + 6, "false,false,0");
-            string[] characters = info.Split(',');
-            SetEnable(characters[0].Equals("true"));
+            string[] values = info.Split(',');
+            SetEnable(values[0].Equals("true"));
 
             // The settings panel starts hidden, and only this button's click shows it.
             _sandboxSetting.SetActive(false);

@@ -113,8 +113,8 @@ namespace Gameplay.Normal
                 moleBehaviour.currentExplode.isHat = isHat;
                 moleBehaviour.currentExplode.isEnable = true;
             }
-            var check = moleBehaviour.moleType.Equals(MoleType.Stone);
-            if (check)
+            var stoneCheck = moleBehaviour.moleType.Equals(MoleType.Stone);
+            if (stoneCheck)
             { // mole is rock
                 AudioManager.instance.PlaySFX("Impact_Brick");
             }
@@ -137,7 +137,7 @@ namespace Gameplay.Normal
 
                     // A stone takes 7 punches: the first six only raise _hitCount from 0 to 6, and
                     // the seventh kills.
-                    if (check && _hitCount < 6)
+                    if (stoneCheck && _hitCount < 6)
                     {
                         _hitCount += 1;
                         _isHit = false;
@@ -165,7 +165,7 @@ namespace Gameplay.Normal
                     }
 
                     // A stone takes 4 hammer hits.
-                    if (check && _hitCount < 3)
+                    if (stoneCheck && _hitCount < 3)
                     {
                         _hitCount += 1;
                         _isHit = false;
@@ -189,7 +189,7 @@ namespace Gameplay.Normal
                     }
 
                     activation = false;
-                    if (!check)
+                    if (!stoneCheck)
                     {
                         // Throw object 0 is launched for ordinary moles and 1 for carrots; stones
                         // throw nothing.
@@ -216,7 +216,7 @@ namespace Gameplay.Normal
                     break;
                 case "Valcan":
                     activation = false;
-                    if (!check)
+                    if (!stoneCheck)
                     {
                         int indexObj = 0;
                         if (carrotCheck)
@@ -244,7 +244,7 @@ namespace Gameplay.Normal
                     break;
                 case "Artil":
                     activation = false;
-                    if (!check)
+                    if (!stoneCheck)
                     {
                         int indexObj = 0;
                         if (carrotCheck)

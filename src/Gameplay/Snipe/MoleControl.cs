@@ -49,8 +49,8 @@ namespace Gameplay.Snipe
                 throwObject.SetActive(true);
                 // The sniper event carries a nested EventData whose data is the shot origin, so
                 // the throw pushes the body away from the shooter.
-                Vector3 direction = (Vector3)((EventData)eventData.dataAlt).data;
-                Vector3 force = position - direction;
+                Vector3 origin = (Vector3)((EventData)eventData.dataAlt).data;
+                Vector3 force = position - origin;
                 // Normalising before adding the lift keeps the upward share fixed whatever the
                 // shot distance; impulse size is 15 times this vector.
                 force = force.normalized + Vector3.up * 0.5f;
@@ -269,9 +269,9 @@ namespace Gameplay.Snipe
                     }
                     break;
                 case MoleState.Dead:
-                    Vector3 posKill = localRoation;
-                    posKill.y += Time.deltaTime * 720f * _rotWay;
-                    localRoation = posKill;
+                    Vector3 rotation = localRoation;
+                    rotation.y += Time.deltaTime * 720f * _rotWay;
+                    localRoation = rotation;
 
                     Vector3 deadPosition = this.position;
                     deadPosition += Vector3.up * Time.deltaTime * spawnSpeed * 0.5f;
