@@ -70,7 +70,7 @@ namespace Draberio.Normal
 
                 LevelInfo levelInfo = new LevelInfo();
                 levelInfo.index = i;
-                levelInfo.isOpen = (values[0].Equals("open") ? true : false);
+                levelInfo.isOpen = values[0].Equals("open");
                 levelInfo.easy = int.Parse(values[1]);
                 levelInfo.normal = int.Parse(values[2]);
                 levelInfo.hard = int.Parse(values[3]);
